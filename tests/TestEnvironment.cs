@@ -4,9 +4,12 @@ using System.Net;
 using System.Net.Sockets;
 using VelriRen.MyobLiveIntegration.BLL;
 
+// The tests share the MYOB_LIBRARY variable and Helper.Configuration, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
-    /// <summary>The VelriRen stand-in on a free loopback port, and a configuration pointing at it.</summary>
+    /// <summary>The VelriRen stand-in on a free loopback port, a copy of the MYOB library, and a configuration pointing at both.</summary>
     public sealed class TestEnvironment : IDisposable
     {
         public TestEnvironment()
@@ -24,7 +27,27 @@ namespace Tests
                 VelriRenAPIVersion = "2.5",
                 VelriRenPublicAPIKey = "pub-7f3a",
                 VelriRenPrivateAPIKey = "priv-91c2",
+                CompanyName = "Clearwater Plumbing",
+                SelectedCompanyID = "3f2b8c1e-5d4a-4e7b-9c6f-1a2b3c4d5e6f",
+                MyobLiveUsername = "Administrator",
+                MyobLivePassword = "myob123",
             };
+            Library = Path.Combine(Path.GetTempPath(), "myob-library-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Library);
+            foreach (var file in Directory.GetFiles(DataPath("myob-library")))
+                File.Copy(file, Path.Combine(Library, Path.GetFileName(file)));
+            Environment.SetEnvironmentVariable("MYOB_LIBRARY", Library);
+            Helper.Configuration = Configuration;
+        }
+
+        public string Library { get; }
+
+        /// <summary>The sample company file as it is stored now.</summary>
+        public MYOB.AccountRight.SDK.Contracts.CompanyFileData CompanyFile()
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(MYOB.AccountRight.SDK.Contracts.CompanyFileData));
+            using (var stream = File.OpenRead(Path.Combine(Library, "Clearwater.xml")))
+                return (MYOB.AccountRight.SDK.Contracts.CompanyFileData)serializer.Deserialize(stream);
         }
 
         public VelriRenServer.VelriRenServer Server { get; }
@@ -44,6 +67,8 @@ namespace Tests
         public void Dispose()
         {
             Server.Dispose();
+            if (Directory.Exists(Library))
+                Directory.Delete(Library, true);
         }
     }
 }
