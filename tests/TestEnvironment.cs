@@ -64,9 +64,18 @@ namespace Tests
             return new WebRequestEngine(Helper.GetWebRequestSettingsFromConfiguration(Configuration));
         }
 
+        public const string ConfigName = "zz-test-environment";
+
+        /// <summary>Stores the configuration under the tests' own name, for the code that loads it by name.</summary>
+        public void StoreConfiguration()
+        {
+            Helper.SaveConfiguration(Configuration, ConfigName);
+        }
+
         public void Dispose()
         {
             Server.Dispose();
+            Helper.DeleteConfig(ConfigName);
             if (Directory.Exists(Library))
                 Directory.Delete(Library, true);
         }
