@@ -471,14 +471,14 @@ namespace VelriRen.MyobLiveIntegration.GUI
 		private void PopulateInvoiceExportOption()
 		{
 			//BILL-186
-			cboInvoiceExportOptions.Items.Add(Enums.InvoiceExportOptions.ItemMode, "Item Sales");
-			cboInvoiceExportOptions.Items.Add(Enums.InvoiceExportOptions.ServiceMode, "Service Sales");
+			cboInvoiceExportOptions.Items.Add(Enums.InvoiceExportOptions.ItemSales, "Item Sales");
+			cboInvoiceExportOptions.Items.Add(Enums.InvoiceExportOptions.ServiceSales, "Service Sales");
 			
 			//BILL-69-svn
-			cboExpenseExportOptions.Items.Add(Enums.ExpenseExportOptions.ServiceMode, "Service Purchases");
+			cboExpenseExportOptions.Items.Add(Enums.ExpenseExportOptions.ServicePurchase, "Service Purchases");
 			
-			cboPurchaseExportOptions.Items.Add(Enums.PurchaseExportOptions.ItemMode, "Item Purchases");
-			cboPurchaseExportOptions.Items.Add(Enums.PurchaseExportOptions.ServiceMode, "Service Purchases");
+			cboPurchaseExportOptions.Items.Add(Enums.PurchaseExportOptions.ItemPurchases, "Item Purchases");
+			cboPurchaseExportOptions.Items.Add(Enums.PurchaseExportOptions.ServicePurchases, "Service Purchases");
 		}
 
 		/// <summary>

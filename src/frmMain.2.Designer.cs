@@ -35,6 +35,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             {
                 UseWaitCursor = false;
                 EnableRetrieveDataControls(true);
+                return;
             }
             var logger = log4net.LogManager.GetLogger("VelriRen.MyobIntegration.Core");
 
@@ -211,6 +212,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
             {
                 UseWaitCursor = false;
                 EnableRetrieveDataControls(true);
+                Innovent.Framework.DefaultExceptionHandler.ErrorDialog.Show(this, e.Error, e.Error is Innovent.Framework.LicenseValidator.LicenseException ? "License Invalid" : "An Error Has Occurred", Innovent.Framework.DefaultExceptionHandler.ErrorDialogButtons.OKOnly, true);
+                return;
             }
 
             var currentInvoices = (BLL.Invoice)e.Result;

@@ -6,7 +6,7 @@ using wyDay.Controls;
 using VelriRen.MyobLiveIntegration.BLL;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Cyvorix.Framework.LicenseValidator;
+using Innovent.Framework.LicenseValidator;
 namespace VelriRen.MyobLiveIntegration.GUI
 {
 	public partial class frmMain : global::System.Windows.Forms.Form
@@ -359,8 +359,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
 					{
 						this.UseWaitCursor = true;
 						this.EnableExportControls(false);
-						_ProgressProxy = new Cyvorix.Framework.ProgressProxy.ProgressProxy();
-						_ProgressProxy.ProgressUpdate += new Cyvorix.Framework.ProgressProxy.ProgressUpdateDelegate(ProgressHandler);
+						_ProgressProxy = new Innovent.Framework.ProgressProxy.ProgressProxy();
+						_ProgressProxy.ProgressUpdate += new Innovent.Framework.ProgressProxy.ProgressUpdateDelegate(ProgressHandler);
 						bgwExportToMYOB.RunWorkerAsync();
 					}
 					break;
@@ -371,8 +371,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
 					{
 						this.UseWaitCursor = true;
 						this.EnableExportControls(false);
-						_ProgressProxy = new Cyvorix.Framework.ProgressProxy.ProgressProxy();
-						_ProgressProxy.ProgressUpdate += new Cyvorix.Framework.ProgressProxy.ProgressUpdateDelegate(ProgressHandler);
+						_ProgressProxy = new Innovent.Framework.ProgressProxy.ProgressProxy();
+						_ProgressProxy.ProgressUpdate += new Innovent.Framework.ProgressProxy.ProgressUpdateDelegate(ProgressHandler);
 						bgwExportToCW.RunWorkerAsync();
 					}
 					break;
@@ -980,7 +980,11 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			/// <summary>
 			/// Integration with Billing Operation
 			/// </summary>
-			CustomerStatementTransfer
+			CustomerStatementTransfer,
+			/// <summary>
+			/// Integration from a VelriRen batch log file
+			/// </summary>
+			Log
 		}
 		private MainFormModeEnum _FormMode;
 		/// <summary>

@@ -324,10 +324,11 @@ namespace VelriRen.MyobLiveIntegration.GUI
             // completion, including failed ones.
             _ProgressProxy.ProgressUpdate -= ProgressHandler;
             _ProgressProxy = null;
-            // On error the method returns here, so UseWaitCursor is not reset and the totals are
-            // not refreshed.
+            // On error the method returns here, after the wait cursor is reset; the totals are not
+            // refreshed.
             if (e.Error != null)
             {
+                UseWaitCursor = false;
                 if (e.Error is Innovent.Framework.LicenseValidator.LicenseException)
                 {
                     Innovent.Framework.DefaultExceptionHandler.ErrorDialog.Show(this, e.Error, "License Invalid", Innovent.Framework.DefaultExceptionHandler.ErrorDialogButtons.OKOnly, true);
@@ -484,6 +485,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             _ProgressProxy = null;
             if (e.Error != null)
             {
+                UseWaitCursor = false;
                 if (e.Error is Innovent.Framework.LicenseValidator.LicenseException)
                 {
                     Innovent.Framework.DefaultExceptionHandler.ErrorDialog.Show(this, e.Error, "License Invalid", Innovent.Framework.DefaultExceptionHandler.ErrorDialogButtons.OKOnly, true);

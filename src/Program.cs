@@ -1,0 +1,36 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using VelriRen.MyobLiveIntegration.BLL;
+
+namespace VelriRen.MyobLiveIntegration.GUI
+{
+    internal static class Program
+    {
+        /// <summary>Starts the main window; "/log" starts it in Log mode, reading a VelriRen batch from a log file.</summary>
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            log4net.Config.XmlConfigurator.Configure();
+            Application.EnableVisualStyles();
+            Application.Run(CreateMainForm(args));
+        }
+
+        /// <summary>The main window as the program starts it: the "Default" configuration in use, and the licence checked.</summary>
+        public static frmMain CreateMainForm(string[] args)
+        {
+            Helper.Configuration = Helper.LoadConfiguration("Default");
+            var form = new frmMain();
+            form.FormMode = args.Contains("/log", StringComparer.OrdinalIgnoreCase) ? frmMain.MainFormModeEnum.Log : frmMain.MainFormModeEnum.Integration;
+            form.MyobLicenseDetail = Helper.TestMYOBConfiguration(false).MyobLicenseValidationEntity;
+            return form;
+        }
+    }
+}
+namespace VelriRen.MyobLiveIntegration.GUI.My
+{
+    internal static class MyProject
+    {
+        public static Microsoft.VisualBasic.ApplicationServices.ApplicationBase Application { get; } = new Microsoft.VisualBasic.ApplicationServices.ApplicationBase();
+    }
+}
