@@ -5,7 +5,7 @@ using VelriRen.MyobLiveIntegration.BLL;
 
 namespace VelriRen.MyobLiveIntegration.GUI
 {
-    internal static class Program
+    public static class Program
     {
         /// <summary>Starts the main window; "/log" starts it in Log mode, reading a VelriRen batch from a log file.</summary>
         [STAThread]

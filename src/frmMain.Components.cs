@@ -104,9 +104,11 @@ namespace VelriRen.MyobLiveIntegration.GUI
             chkIncludeInvoices = Place(ugbVelrirenToMYOB, new CheckBox(), 10, 50, 150, "Include invoices");
             chkIncludeExpenses = Place(ugbVelrirenToMYOB, new CheckBox(), 10, 80, 150, "Include expenses");
             chkIncludeInventory = Place(ugbVelrirenToMYOB, new CheckBox(), 10, 110, 150, "Include purchases");
-            chkIncludeInvoices.CheckedChanged += chkIncludeInvoices_CheckedChanged;
-            chkIncludeExpenses.CheckedChanged += chkIncludeExpenses_CheckedChanged;
-            chkIncludeInventory.CheckedChanged += chkIncludeInventory_CheckedChanged;
+            // While refreshmaingui sets the boxes one by one from the configuration, their handlers would store the
+            // boxes not yet set over the configuration, so they are held off then.
+            chkIncludeInvoices.CheckedChanged += (s, e) => { if (!_FormPopulating) chkIncludeInvoices_CheckedChanged(s, e); };
+            chkIncludeExpenses.CheckedChanged += (s, e) => { if (!_FormPopulating) chkIncludeExpenses_CheckedChanged(s, e); };
+            chkIncludeInventory.CheckedChanged += (s, e) => { if (!_FormPopulating) chkIncludeInventory_CheckedChanged(s, e); };
             cboInvoiceExportOptions = Combo(ugbVelrirenToMYOB, "cboInvoiceExportOptions", 170, 50);
             cboExpenseExportOptions = Combo(ugbVelrirenToMYOB, "cboExpenseExportOptions", 170, 80);
             cboPurchaseExportOptions = Combo(ugbVelrirenToMYOB, "cboPurchaseExportOptions", 170, 110);
