@@ -31,6 +31,7 @@ namespace Tests
                 SelectedCompanyID = "3f2b8c1e-5d4a-4e7b-9c6f-1a2b3c4d5e6f",
                 MyobLiveUsername = "Administrator",
                 MyobLivePassword = "myob123",
+                MyobCompanyFilePath = "Clearwater.xml",
             };
             Library = Path.Combine(Path.GetTempPath(), "myob-library-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Library);
