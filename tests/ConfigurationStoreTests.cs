@@ -48,6 +48,12 @@ namespace Tests
 
             Helper.DeleteConfig(TestName);
             Assert.DoesNotContain(TestName, Helper.GetConfigNameList());
+            if (!_defaultWasStored)
+            {
+                // Removing the last stored configuration leaves none.
+                Helper.DeleteConfig("Default");
+                Assert.False(Helper.CheckMYOBConfigurationFile());
+            }
         }
 
         [Fact]

@@ -94,6 +94,8 @@ namespace Tests
             _dialogTimer.Stop();
             if (!Form.IsDisposed)
                 Form.Dispose();
+            // Let the last events of the disposed controls run before the tests' configurations are removed.
+            Application.DoEvents();
             if (_storedDefault != null)
                 Helper.SaveConfiguration(_storedDefault, "Default");
             else

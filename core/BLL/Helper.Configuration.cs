@@ -101,7 +101,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
             {
                 var file = OpenConfigurationFile();
                 file.AppSettings.Settings.Remove(configName);
-                file.Save(SystemConfiguration.ConfigurationSaveMode.Modified);
+                file.Save(SystemConfiguration.ConfigurationSaveMode.Modified, true);
             }
         }
 
