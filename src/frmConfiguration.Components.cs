@@ -116,7 +116,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
             btnDeleteConfig = new ToolStripButton("Delete", null, btnDeleteConfig_Click);
             btnOpenConfig = new ToolStripButton("Open Configuration File", null, btnOpenConfig_Click);
             btnHelp = new ToolStripButton("Help", null, btnHelp_Click);
-            tsConfiguration = new ToolStrip(new ToolStripLabel("Configuration:"), cboConfigList, btnAddConfig, btnDeleteConfig, btnOpenConfig, btnHelp);
+            tsConfiguration = new ToolStrip();
+            tsConfiguration.Items.AddRange(new ToolStripItem[] { new ToolStripLabel("Configuration:"), cboConfigList, btnAddConfig, btnDeleteConfig, btnOpenConfig, btnHelp });
 
             utcConfiguration = new UltraTabControl { Dock = DockStyle.Fill };
             var page = Page("VelriRen", "VelriRen");

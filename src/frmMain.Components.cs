@@ -89,7 +89,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
             btnQuit = new ToolStripButton("Quit", null, btnQuit_Click);
             tsCboConfigurationSelection = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
             lblLicenseWarning = new ToolStripLabel { ForeColor = Color.Red, Visible = false };
-            tsMain = new ToolStrip(btnConfiguration, btnUpdateLicense, btnSoftwareUpdates, btnAbout, btnVersion, btnHelp, btnQuit, tsCboConfigurationSelection, lblLicenseWarning);
+            tsMain = new ToolStrip();
+            tsMain.Items.AddRange(new ToolStripItem[] { btnConfiguration, btnUpdateLicense, btnSoftwareUpdates, btnAbout, btnVersion, btnHelp, btnQuit, tsCboConfigurationSelection, lblLicenseWarning });
 
             var top = new Panel { Dock = DockStyle.Top, Height = 150 };
             cboModule = Combo(top, "cboModule", 10, 10);

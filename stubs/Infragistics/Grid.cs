@@ -215,6 +215,19 @@ namespace Infragistics.Win.UltraWinGrid
                 DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(ActiveRow));
         }
 
+        /// <summary>Shows the status column as buttons.</summary>
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            base.OnDataBindingComplete(e);
+            var column = Columns["btnExportStatus"];
+            if (column != null && !(column is DataGridViewButtonColumn))
+            {
+                int index = column.Index;
+                Columns.Remove(column);
+                Columns.Insert(index, new DataGridViewButtonColumn { Name = "btnExportStatus", DataPropertyName = "btnExportStatus", HeaderText = "Status" });
+            }
+        }
+
         /// <summary>Shows a row's colour.</summary>
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
         {
