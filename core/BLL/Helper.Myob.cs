@@ -65,7 +65,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
             return new LicenseValidator();
         }
 
-        /// <summary>Tests the configuration in use: opens its company file and asks the licence server about it.</summary>
+        /// <summary>Tests the configuration in use: opens its company file and asks the licence server about it (always: no answer is kept, so there is nothing for forceCheck to pass over).</summary>
         public static MYOBTestResult TestMYOBConfiguration(bool forceCheck)
         {
             var cfg = Configuration;
@@ -84,7 +84,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
             catch (Exception ex)
             {
                 result.Message = ex.Message;
-                result.MyobLicenseValidationEntity = new LicenseValidationMultiEntity<MyobSerialMulti>(new MyobSerialMulti(string.Empty));
+                result.MyobLicenseValidationEntity = new LicenseValidationMultiEntity<MyobSerialMulti>();
                 return result;
             }
             result.Success = true;

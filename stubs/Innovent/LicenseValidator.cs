@@ -18,13 +18,6 @@ namespace Innovent.Framework.LicenseValidator
     /// <summary>The licence server's answer for one serial.</summary>
     public class LicenseValidationMultiEntity<T>
     {
-        public LicenseValidationMultiEntity(T serial)
-        {
-            Serial = serial;
-        }
-
-        public T Serial { get; }
-
         public bool IsValid { get; private set; }
 
         public bool IsMultiConfig { get; private set; }
@@ -35,7 +28,7 @@ namespace Innovent.Framework.LicenseValidator
     {
         public LicenseValidationMultiEntity<MyobSerialMulti> IsLicenseValid(MyobSerialMulti serial, object settings)
         {
-            return new LicenseValidationMultiEntity<MyobSerialMulti>(serial);
+            return new LicenseValidationMultiEntity<MyobSerialMulti>();
         }
     }
 

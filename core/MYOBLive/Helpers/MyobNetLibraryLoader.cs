@@ -21,19 +21,11 @@ namespace VelriRen.MyobLiveIntegration.MYOBLive.Helpers
         }
     }
 
-    /// <summary>Hands the company file's cloud tokens to the requests that need them.</summary>
+    /// <summary>The key service that cloud requests of a company file go through; the stand-in library asks for no keys.</summary>
     public class OAuthKeyService
     {
-        private readonly MyobCompanyFile _companyFile;
-
         public OAuthKeyService(MyobCompanyFile companyFile)
         {
-            _companyFile = companyFile;
-        }
-
-        public OAuthTokens OAuthResponse
-        {
-            get { return _companyFile.CloudTokenData; }
         }
     }
 }
