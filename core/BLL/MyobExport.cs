@@ -62,7 +62,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
 
         private static IEnumerable<ValidatedRow> Included<T>(DataTable table, List<T> excluded) where T : ValidatedRow
         {
-            return MyobRules.Rows(table).Where(r => r.IsValid && !(excluded ?? new List<T>()).Contains(r) && !(r["Exclude"] is bool exclude && exclude));
+            return MyobRules.Rows(table).Where(r => r.IsValid && !(excluded != null && excluded.Contains(r)) && !(r["Exclude"] is bool exclude && exclude));
         }
 
         private static ExportResultItem Export(ValidatedRow row, string tableName, Action write)

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using MYOB.AccountRight.SDK.Contracts;
 
 namespace VelriRen.MyobLiveIntegration.BLL
 {
@@ -74,11 +73,6 @@ namespace VelriRen.MyobLiveIntegration.BLL
         public static System.Collections.Generic.IEnumerable<CW.ValidatedRow> Rows(DataTable transactions)
         {
             return transactions == null ? Enumerable.Empty<CW.ValidatedRow>() : transactions.Rows.Cast<CW.ValidatedRow>();
-        }
-
-        public static bool HasAccount(CompanyFileData data, string account)
-        {
-            return data.Accounts.Any(a => a.DisplayID == account);
         }
     }
 }

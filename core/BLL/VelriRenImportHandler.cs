@@ -102,7 +102,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
             else
             {
                 var account = Convert.ToString(line[serviceAccountColumn]);
-                if (!MyobRules.HasAccount(data, account))
+                if (!data.Accounts.Any(a => a.DisplayID == account))
                     line.MarkInvalid(string.Format("The MYOB account {0} does not exist.", account));
             }
             var taxCode = MyobRules.TaxCode(cfg, MyobRules.Taxable(line), purchase, taxOption);

@@ -75,11 +75,6 @@ namespace VelriRen.MyobLiveIntegration.CW
             set { this["ErrorMessage"] = value; }
         }
 
-        public string GLEntryRecID
-        {
-            get { return this["GLEntryRecID"] as string ?? string.Empty; }
-        }
-
         public string DocumentNumber
         {
             get { return this["DocumentNumber"] as string ?? string.Empty; }

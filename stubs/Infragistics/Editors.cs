@@ -110,7 +110,7 @@ namespace Infragistics.Win.Misc
 
     public class UltraGroupBox : GroupBox
     {
-        public new GroupBoxBorderStyle BorderStyle { get; set; }
+        public GroupBoxBorderStyle BorderStyle { get; set; }
     }
 }
 
