@@ -92,6 +92,11 @@ namespace Tests
             _environment.Dispose();
             Assert.True(_environment.Engine().TestConnection().IsError);
             Assert.ThrowsAny<Exception>(() => _environment.Engine().RetrieveUnpostedBatch(ThruDate));
+
+            _environment.Configuration.VelriRenSite = string.Empty;
+            var empty = _environment.Engine().TestConnection();
+            Assert.True(empty.IsError);
+            Assert.False(string.IsNullOrEmpty(empty.ErrorMessage));
         }
     }
 }
