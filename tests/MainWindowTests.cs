@@ -37,6 +37,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ExpandedRowsListTheirDetailLinesUnderTheGrid()
+        {
+            using (var gui = new GuiHarness())
+            {
+                var details = gui.Get<UltraGrid>("grdInvoices").Parent.Controls.OfType<DataGridView>().Single(g => !(g is UltraGrid));
+                Assert.True(details.Visible);
+                Assert.Equal(new[] { "Call-out", "GST" }, details.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Description"].Value));
+                Assert.Null(details.Columns["Location"]);
+
+                gui.Get<Button>("btnCollapseAll").PerformClick();
+                gui.WaitIdle();
+                Assert.False(details.Visible);
+
+                gui.Get<Button>("btnExpandAll").PerformClick();
+                gui.WaitIdle();
+                Assert.True(details.Visible);
+                Assert.Equal(8, details.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void ExcludeAllAndNoneChangeTheTotals()
         {
             using (var gui = new GuiHarness())

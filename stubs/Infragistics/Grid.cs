@@ -1,5 +1,6 @@
 // Stand-in for the Infragistics grid, which can't be had here: a DataGridView bound to a DataTable (or a DataSet's
-// first table), whose rows, child rows and cells are reached the way the program reaches them.
+// first table), whose rows, child rows and cells are reached the way the program reaches them. The child rows of the
+// expanded rows are listed in a second, read-only grid docked under it.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -81,8 +82,12 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridRow
     {
+        private readonly UltraGrid _grid;
+        private bool _expanded;
+
         internal UltraGridRow(UltraGrid grid, DataRowView view)
         {
+            _grid = grid;
             ListObject = view;
             Cells = new KeyedMembers<UltraGridCell>(key => new UltraGridCell(this, key));
             ChildBands = new KeyedMembers<UltraGridRowsCollection>(relation =>
@@ -96,7 +101,18 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>The child rows through a relation.</summary>
         public KeyedMembers<UltraGridRowsCollection> ChildBands { get; }
 
-        public bool Expanded { get; set; }
+        /// <summary>Whether the grid lists this row's child rows.</summary>
+        public bool Expanded
+        {
+            get { return _expanded; }
+            set
+            {
+                if (_expanded == value)
+                    return;
+                _expanded = value;
+                _grid.ShowDetailsLater();
+            }
+        }
 
         public Activation Activation { get; set; }
 
@@ -139,12 +155,23 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private readonly Dictionary<DataRow, UltraGridRow> _rows = new Dictionary<DataRow, UltraGridRow>();
         private DataTable _table;
+        private readonly DataGridView _details = new DataGridView
+        {
+            Dock = DockStyle.Bottom, Height = 160, ReadOnly = true, Visible = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false
+        };
+        private bool _detailsPending;
 
         public UltraGrid()
         {
             AllowUserToAddRows = false;
             AllowUserToDeleteRows = false;
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            _details.CellFormatting += (s, e) =>
+            {
+                var child = _details.Rows[e.RowIndex].Tag as UltraGridRow;
+                if (child != null && child.Appearance.BackColor != Color.Empty)
+                    e.CellStyle.BackColor = child.Appearance.BackColor;
+            };
         }
 
         public UltraGridLayout DisplayLayout { get; } = new UltraGridLayout();
@@ -161,7 +188,44 @@ namespace Infragistics.Win.UltraWinGrid
                 _rows.Clear();
                 _table = value as DataTable ?? (value as DataSet)?.Tables[0];
                 base.DataSource = _table;
+                ShowDetailsLater();
             }
+        }
+
+        /// <summary>Docks the details grid under this one, in the same parent.</summary>
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            Parent?.Controls.Add(_details);
+        }
+
+        /// <summary>Lists the child rows of the expanded rows once the current events have run, so that expanding every row lists them once.</summary>
+        internal void ShowDetailsLater()
+        {
+            if (_detailsPending)
+                return;
+            _detailsPending = true;
+            if (IsHandleCreated)
+                BeginInvoke((Action)ShowDetails);
+            else
+                ShowDetails();
+        }
+
+        /// <summary>Fills the details grid with the child rows of the expanded rows, without the columns their band hides.</summary>
+        private void ShowDetails()
+        {
+            _detailsPending = false;
+            _details.Rows.Clear();
+            _details.Columns.Clear();
+            var relation = _table != null && _table.ChildRelations.Count > 0 ? _table.ChildRelations[0] : null;
+            var children = relation == null ? new List<UltraGridRow>() : Rows.Where(r => r.Expanded).SelectMany(r => r.ChildBands[relation.RelationName]).ToList();
+            if (children.Count > 0)
+                foreach (DataColumn column in relation.ChildTable.Columns)
+                    if (!DisplayLayout.Bands[relation.RelationName].Columns[column.ColumnName].Hidden)
+                        _details.Columns.Add(column.ColumnName, column.Caption);
+            foreach (var child in children)
+                _details.Rows[_details.Rows.Add(_details.Columns.Cast<DataGridViewColumn>().Select(c => child.ListObject[c.Name]).ToArray())].Tag = child;
+            _details.Visible = children.Count > 0;
         }
 
         internal UltraGridRow RowOf(DataRowView view)
