@@ -16,9 +16,14 @@ namespace VelriRen.MyobLiveIntegration.GUI
             Application.Run(CreateMainForm(args));
         }
 
-        /// <summary>The main window as the program starts it: the "Default" configuration in use, and the licence checked.</summary>
+        /// <summary>
+        /// The main window as the program starts it: the "Default" configuration in use, and the licence checked. On the first
+        /// start the default values are stored as "Default", for the configuration dialog to open on.
+        /// </summary>
         public static frmMain CreateMainForm(string[] args)
         {
+            if (!Helper.CheckMYOBConfigurationFile())
+                Helper.SaveConfiguration(new Configuration(), "Default");
             Helper.Configuration = Helper.LoadConfiguration("Default");
             var form = new frmMain();
             form.FormMode = args.Contains("/log", StringComparer.OrdinalIgnoreCase) ? frmMain.MainFormModeEnum.Log : frmMain.MainFormModeEnum.Integration;

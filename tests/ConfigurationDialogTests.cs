@@ -64,6 +64,28 @@ namespace Tests
         }
 
         [Fact]
+        public void FirstStartStoresTheDefaultsForTheDialogToOpenOn()
+        {
+            var stored = Helper.GetConfigNameList().ToDictionary(name => name, name => Helper.LoadConfiguration(name));
+            stored.Keys.ToList().ForEach(Helper.DeleteConfig);
+            try
+            {
+                using (new TestEnvironment())
+                using (Program.CreateMainForm(new string[0]))
+                {
+                    Assert.Equal(new[] { "Default" }, Helper.GetConfigNameList());
+                    Assert.Equal("GST", Helper.LoadConfiguration("Default").MYOBGSTTaxCode);
+                }
+            }
+            finally
+            {
+                Helper.DeleteConfig("Default");
+                foreach (var entry in stored)
+                    Helper.SaveConfiguration(entry.Value, entry.Key);
+            }
+        }
+
+        [Fact]
         public void OkWithoutChangesKeepsTheStoredConfiguration()
         {
             using (var gui = new GuiHarness())
