@@ -39,7 +39,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private void portNoTextbox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (string.IsNullOrEmpty(this.portNoTextbox.Text) || Convert.ToInt32(this.portNoTextbox.Text) == 0)
+            if (string.IsNullOrEmpty(this.portNoTextbox.Text) || !int.TryParse(this.portNoTextbox.Text, out int port) || port == 0)
             {
                 CompanyFile.LibraryServerPort = 8080;
             }
@@ -89,7 +89,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private void companyFileCombobox_ValueChanged(object sender, System.EventArgs e)
         {
-            var cfg = new BLL.Configuration();
             if (!_IsReadConfig)
             {
                 if (_IsLoadingCompanyFiles)
@@ -102,7 +101,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 {
                     _IsRefreshingSelectedCompanyFile = true;
                     CompanyFile.ResetValues();
-                    cfg.LibraryServer = networkAddressTextbox.Text;
+                    CompanyFile.LibraryServer = networkAddressTextbox.Text;
                     _IsRefreshingSelectedCompanyFile = false;
                 }
                 else
@@ -113,7 +112,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     {
                         _IsRefreshingSelectedCompanyFile = true;
                         CompanyFile.ResetValues();
-                        cfg.LibraryServer = networkAddressTextbox.Text;
+                        CompanyFile.LibraryServer = networkAddressTextbox.Text;
                         _IsRefreshingSelectedCompanyFile = false;
                     }
                     else
@@ -123,7 +122,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                         {
                             _IsRefreshingSelectedCompanyFile = true;
                             CompanyFile.ResetValues();
-                            cfg.LibraryServer = networkAddressTextbox.Text;
+                            CompanyFile.LibraryServer = networkAddressTextbox.Text;
                             _IsRefreshingSelectedCompanyFile = false;
                         }
                         else

@@ -28,7 +28,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			oConfiguration.BillIsReportable = chkIsBillReportable.Checked;
 			
 			//BILL-410
-			oConfiguration.LookupPeriod = Convert.ToDouble(txtInvoiceIdLookupMonths.Text);
+			oConfiguration.LookupPeriod = double.TryParse(txtInvoiceIdLookupMonths.Text, out double lookupPeriod) ? lookupPeriod : oConfiguration.LookupPeriod;
 			oConfiguration.MYOBTaxExemptCode = txtMYOBTaxExemptCode.Text;
 			oConfiguration.GSTTaxRate = Convert.ToString(uneTaxRate.Value);
 			oConfiguration.TaxExpenseOption = Convert.ToString(cboTaxExpenseOptions.Value);
@@ -204,6 +204,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 		private void DisableMYOBTestConnectionControl(bool IsEnable)
 		{
 			btnUpdateLicense.Enabled = IsEnable;
+			btnTestConnectionMyob.Enabled = IsEnable;
 		}
 		
 		private void DisableCWTestConnectionControl(bool IsEnable)
@@ -492,7 +493,12 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			bool isValid = true;
 			if ((oValue.Length) > 0)
 			{
-				char Character = Convert.ToChar(oValue);
+				char Character = oValue[0];
+				if (oValue.Length > 1)
+				{
+					//More than one character
+					isValid = false;
+				}
 				if (char.IsLetter(Character))
 				{
 					//Letter

@@ -90,7 +90,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            string missing = !IsValidProjectDelimiter(txtProjectNameDelima.Text) ? "The project name delimiter must not be a letter or a number."
+            string missing = !IsValidProjectDelimiter(txtProjectNameDelima.Text) ? "The project name delimiter must be one character, not a letter or a number."
                 : !_TestCWConnectionPassed ? "Please test the VelriRen connection before saving."
                 : !_TestConnectionPassed || SelectedLibraryFile == null ? "Please test the MYOB connection before saving."
                 : null;

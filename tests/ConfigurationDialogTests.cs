@@ -43,8 +43,8 @@ namespace Tests
                 throw new Exception("The script on the dialog failed.", failure);
         }
 
-        /// <summary>Shows the button's page, as a person would, and presses it.</summary>
-        private static void Click(GuiHarness gui, frmConfiguration dialog, string name)
+        /// <summary>Shows the button's page, as a person would, and presses it (twice in a row for a double click).</summary>
+        private static void Click(GuiHarness gui, frmConfiguration dialog, string name, int presses = 1)
         {
             var button = gui.Get<Button>(name, dialog);
             var page = button.Parent;
@@ -52,7 +52,8 @@ namespace Tests
                 page = page.Parent;
             if (page != null)
                 ((TabControl)page.Parent).SelectedTab = (TabPage)page;
-            button.PerformClick();
+            for (int i = 0; i < presses; i++)
+                button.PerformClick();
             gui.WaitIdle(dialog);
         }
 
@@ -106,13 +107,15 @@ namespace Tests
                     gui.Get<TextBox>("txtSupplierCardPrefix", dialog).Text = "V-";
                     gui.Get<TextBox>("txtCWSite", dialog).Text = gui.Environment.Configuration.VelriRenSite + "/";
                     gui.Get<TextBox>("myobPasswordTextbox", dialog).Text = "myob123";
+                    gui.Get<TextBox>("txtInvoiceIdLookupMonths", dialog).Text = "";
                     Click(gui, dialog, "btnTestConnectionCW");
-                    Click(gui, dialog, "btnTestConnectionMyob");
+                    Click(gui, dialog, "btnTestConnectionMyob", 2);
                     Assert.Contains("serial number 612345678901", gui.Get<TextBox>("txtMYOBConnectionResult", dialog).Text);
                     Assert.Equal("The licence is not valid.", gui.Get<Label>("lblMYOBConnectionStatus", dialog).Text);
                     Click(gui, dialog, "btnOK");
                 });
                 Assert.Equal("V-", Helper.LoadConfiguration(TestEnvironment.ConfigName).SupplierCardPrefix);
+                Assert.Equal(12, Helper.LoadConfiguration(TestEnvironment.ConfigName).LookupPeriod);
                 Assert.Equal("V-", Helper.Configuration.SupplierCardPrefix);
                 Assert.EndsWith("Clearwater Plumbing", gui.Form.Text);
                 Assert.Empty(gui.Dialogs);
@@ -126,6 +129,9 @@ namespace Tests
             {
                 OpenDialog(gui, dialog =>
                 {
+                    gui.Get<TextBox>("txtProjectNameDelima", dialog).Text = "--";
+                    Click(gui, dialog, "btnOK");
+                    gui.Get<TextBox>("txtProjectNameDelima", dialog).Text = "";
                     gui.Get<TextBox>("txtCWPrivateKey", dialog).Text = "wrong";
                     Click(gui, dialog, "btnTestConnectionCW");
                     Assert.Contains("not valid", gui.Get<TextBox>("txtVelriRenConnectionResult", dialog).Text);
@@ -133,6 +139,7 @@ namespace Tests
                     Assert.False(dialog.IsDisposed || !dialog.Visible);
                     Click(gui, dialog, "btnCancel");
                 });
+                Assert.Contains(gui.Dialogs, d => d.Contains("delimiter must be one character"));
                 Assert.Contains(gui.Dialogs, d => d.Contains("Please test the VelriRen connection"));
                 Assert.Equal("priv-91c2", Helper.LoadConfiguration(TestEnvironment.ConfigName).VelriRenPrivateAPIKey);
             }
@@ -148,6 +155,11 @@ namespace Tests
                     var combo = gui.Get<ComboBox>("companyFileCombobox", dialog);
                     Assert.Single(combo.Items);
                     Assert.Equal("Clearwater Plumbing", dialog.SelectedLibraryFile.Name);
+                    gui.Get<CheckBox>("specifyPortCheckbox", dialog).Checked = true;
+                    gui.Get<TextBox>("portNoTextbox", dialog).Text = "abc";
+                    dialog.ValidateChildren();
+                    Assert.Equal(8080, dialog.CompanyFile.LibraryServerPort);
+                    gui.WaitIdle(dialog);
                     Click(gui, dialog, "btnCancel");
                 });
             }
