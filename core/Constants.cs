@@ -22,7 +22,6 @@ namespace VelriRen.MyobLiveIntegration
             public const string OrderText = "Order";
             public const string BillValue = "Bill";
             public const string BillText = "Bill";
-            public const string QuoteValue = "Quote";
         }
 
         public static class DeliveryStatus

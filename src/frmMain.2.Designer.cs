@@ -183,7 +183,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             }
 
             // If our license is valid then set up our environment and bring in our data
-            tsCboConfigurationSelection.Visible = licenseResult.IsMultiConfig;
+            Invoke(new Action(() => tsCboConfigurationSelection.Visible = licenseResult.IsMultiConfig));
 
             // Import Data from MYOB and pass back to our UI
             try
@@ -196,9 +196,9 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
                 e.Result = newBatch;
             }
-            catch (BLL.ConfigurationException ex)
+            catch (BLL.ConfigurationException)
             {
-                
+                throw;
             }
             finally
             {

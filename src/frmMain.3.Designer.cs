@@ -305,7 +305,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			this.cboExportPurchases.Value = Helper.Configuration.ExportPurchasesAS;
 			if (this.cboExportPurchases.Value == null)
 			{
-				this.cboExportPurchases.Value = Constants.PurchaseStatus.QuoteValue;
+				this.cboExportPurchases.Value = Constants.PurchaseStatus.BillValue;
 			}
 		}
 

@@ -103,7 +103,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             PopulateInvoiceExportOption();
             PopulateExportSales();
             SetMyobLicenseWarning();
-            if ((chkIncludeInvoices.Checked) && (Helper.Configuration.IsUsePaymentTerm))
+            if ((Helper.Configuration.IsIncludeInvoice) && (Helper.Configuration.IsUsePaymentTerm))
                 Helper.Configuration.PaymentTermLists = Helper.ReadPaymentTermsFromConfig();
             else
                 Helper.Configuration.PaymentTermLists = null;
@@ -181,6 +181,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     frmDisplayErrorMessage frmDEM = new frmDisplayErrorMessage(ivcRow.ErrorMessage);
                     frmDEM.Text = "Invoice No." + ivcRow.DocumentNumber + " " +  frmDEM.Text;
                     frmDEM.ShowDialog();
+                    frmDEM.Dispose();
                 }
             }
         }
@@ -195,6 +196,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     frmDisplayErrorMessage frmDEM = new frmDisplayErrorMessage(expRow.ErrorMessage);
                     frmDEM.Text = "Expense No." + expRow.DocumentNumber + " " + frmDEM.Text;
                     frmDEM.ShowDialog();
+                    frmDEM.Dispose();
                 }
             }
         }
@@ -209,6 +211,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     frmDisplayErrorMessage frmDEM = new frmDisplayErrorMessage(prcRow.ErrorMessage);
                     frmDEM.Text = "PO No." + prcRow.DocumentNumber + " " + frmDEM.Text;
                     frmDEM.ShowDialog();
+                    frmDEM.Dispose();
                 }
             }
         }
@@ -224,6 +227,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     frmDisplayErrorMessage frmDEM = new frmDisplayErrorMessage(errorMessage);
                     frmDEM.Text = "Invoice No." + row.InvoiceNumber + " " + frmDEM.Text;
                     frmDEM.ShowDialog();
+                    frmDEM.Dispose();
                 }
             }
         }
@@ -241,8 +245,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             // e.Error.
             MyobCompanyFile cache = Helper.RetrieveCompanyFile(setting);
             CompanyFile library = Helper.RetrieveLibraryFile(setting,cache);
-            // If a ConfigurationException is caught, e.Result stays null and the completion
-            // handler shows no result form.
+            // A ConfigurationException is passed on, so the completion handler shows it as e.Error.
             try
             {
                 ExportExclusions exclusions = new ExportExclusions();
@@ -297,6 +300,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             }
             catch (ConfigurationException)
             {
+                throw;
             }
             finally
             {

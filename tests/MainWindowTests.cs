@@ -21,8 +21,10 @@ namespace Tests
         [Fact]
         public void RetrievalFillsTheGridsAndShowsTheBadRowWithItsReason()
         {
-            using (var gui = new GuiHarness())
+            using (var gui = new GuiHarness(cfg => { cfg.ExportPurchasesAS = ""; cfg.IsUsePaymentTerm = true; }))
             {
+                Assert.Equal(Constants.PurchaseStatus.BillValue, gui.Get<Infragistics.Win.UltraWinEditors.UltraComboEditor>("_cboExportPurchases").Value);
+                Assert.NotNull(Helper.Configuration.PaymentTermLists);
                 var invoices = gui.Get<UltraGrid>("grdInvoices");
                 Assert.Equal(3, invoices.Rows.Count);
                 Assert.Equal(2, gui.Get<UltraGrid>("grdExpenses").Rows.Count);
