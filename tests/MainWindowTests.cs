@@ -76,7 +76,7 @@ namespace Tests
         [Fact]
         public void ExportToMyobWritesTheDocumentsAndMarksTheBatchPosted()
         {
-            using (var gui = new GuiHarness())
+            using (var gui = new GuiHarness(cfg => cfg.IsUsePaymentTerm = true))
             {
                 var invoices = gui.Get<UltraGrid>("grdInvoices");
                 invoices.Rows[2].Cells["Exclude"].Value = true;
@@ -89,7 +89,7 @@ namespace Tests
                 Assert.Contains("Expenses: 2 exported ($155.00)", summary);
                 Assert.Contains("Purchases: 2 exported ($783.50)", summary);
                 var data = gui.Environment.CompanyFile();
-                Assert.Contains(data.Sales, s => s.Number == "INV2001");
+                Assert.Equal(30, data.Sales.Single(s => s.Number == "INV2001").DueDays);
                 Assert.Contains(data.Purchases, p => p.Number == "PO4002");
                 var posted = gui.Environment.Server.Data.Elements().Where(e => (string)e.Attribute("Posted") == "true").Select(e => (string)e.Attribute("GLEntryRecID"));
                 Assert.Contains("5001", posted);

@@ -46,7 +46,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
             return SystemConfiguration.ConfigurationManager.OpenMappedExeConfiguration(map, SystemConfiguration.ConfigurationUserLevel.None);
         }
 
-        /// <summary>Loads the named configuration, from the configuration file at path when one is given; a new default one with that name when none is stored.</summary>
+        /// <summary>Loads the named configuration, from the configuration file at path when one is given, with App.config's payment terms when it uses them; a new default one with that name when none is stored.</summary>
         public static Configuration LoadConfiguration(string configName, string path = "")
         {
             lock (ConfigurationFileLock)
@@ -58,6 +58,7 @@ namespace VelriRen.MyobLiveIntegration.BLL
                 {
                     var configuration = (Configuration)ConfigurationSerializer.Deserialize(reader);
                     configuration.ConfigName = configName;
+                    configuration.PaymentTermLists = configuration.IsUsePaymentTerm ? ReadPaymentTermsFromConfig() : null;
                     return configuration;
                 }
             }
