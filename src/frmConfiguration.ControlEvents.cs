@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace VelriRen.MyobLiveIntegration.GUI
 {
@@ -393,8 +392,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
             userConfigList.AddRange(BLL.Helper.GetConfigNameList());
             userConfigList.Add(newconfig);
             cboConfigList.ComboBox.DataSource = userConfigList;
-            int curYear = cboConfigList.ComboBox.Items.Count;
-            cboConfigList.ComboBox.SelectedIndex = curYear - 1;
+            int configCount = cboConfigList.ComboBox.Items.Count;
+            cboConfigList.ComboBox.SelectedIndex = configCount - 1;
             MessageBox.Show("The new Company File Configuration is now ready with all settings copied from the Default configuration. Make the necessary changes and save.");
             _changedatasource = false;
 
@@ -411,12 +410,9 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     cboConfigList.ComboBox.SelectedIndex = 0;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ProjectData.SetProjectError(ex);
                 MessageBox.Show("Unable to delete config");
-                ProjectData.ClearProjectError();
-
             }
         }
 

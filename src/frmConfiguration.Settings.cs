@@ -87,7 +87,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			
 			
 			oConfiguration.UseCategory = optCategory.Value.ToString();
-			if (Operators.CompareString(oConfiguration.UseCategory, "UseWithText", false) == 0)
+			if (oConfiguration.UseCategory == "UseWithText")
 			{
 				oConfiguration.CategoryText = txtCategoryText.Text;
 			}
@@ -136,7 +136,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			oConfiguration.UsingCloud = CompanyFile.UsingCloud;
 			oConfiguration.CloudAccessToken = CompanyFile.CloudTokenData == null ? "NULL" : string.Format("{0}", CompanyFile.CloudTokenData.AccessToken);
 			oConfiguration.CloudTokenExpiresIn = CompanyFile.CloudTokenData == null ? 0 : CompanyFile.CloudTokenData.ExpiresIn;
-			oConfiguration.CloudTokenHasExpired = CompanyFile.CloudTokenData?.HasExpired == true ? true : false;
+			oConfiguration.CloudTokenHasExpired = CompanyFile.CloudTokenData?.HasExpired == true;
 			oConfiguration.CloudTokenReceivedTime = CompanyFile.CloudTokenData != null ? string.Format("'{0}'", CompanyFile.CloudTokenData.ReceivedTime.ToString("yyyy-MM-dd HH:mm:ss")) : "NULL";
 			oConfiguration.CloudRefreshToken = CompanyFile.CloudTokenData == null ? "NULL" : string.Format("{0}", CompanyFile.CloudTokenData.RefreshToken);
 			oConfiguration.CloudTokenScope = CompanyFile.CloudTokenData == null ? "NULL" : string.Format("'{0}'", CompanyFile.CloudTokenData.Scope);
@@ -271,21 +271,21 @@ namespace VelriRen.MyobLiveIntegration.GUI
 				cboDeliveryStatus.Value = oConfiguration.InvoiceDeliveryStatus;
 				cboInvoiceExportOptions.Value = oConfiguration.ExportInvoiceAs;
 				
-				chkIsUpdateMYOBCustomerCards.Checked = Convert.ToBoolean(oConfiguration.IsUpdatedMYOBCustomerCards);
-				chkIsUpdateMYOBSupplierCard.Checked = Convert.ToBoolean(oConfiguration.IsUpdateMYOBSupplierCards);
-				chkIsUpdateMYOBEmployeeAsSupplierCard.Checked = Convert.ToBoolean(oConfiguration.IsUpdateMYOBEmployeeAsSupplierCards);
-				chkIsUpdateMYOBItems.Checked = Convert.ToBoolean(oConfiguration.IsUpdateMYOBItems);
-				chkTruncateInvoiceNumber.Checked = Convert.ToBoolean(oConfiguration.TruncateInvoiceNumber);
-				chkIsTaxProcurementFreight.Checked = Convert.ToBoolean(oConfiguration.IsTaxableProcurementFreight);
-				chkTruncateItemDescription.Checked = Convert.ToBoolean(oConfiguration.TruncateItemDescription);
+				chkIsUpdateMYOBCustomerCards.Checked = oConfiguration.IsUpdatedMYOBCustomerCards;
+				chkIsUpdateMYOBSupplierCard.Checked = oConfiguration.IsUpdateMYOBSupplierCards;
+				chkIsUpdateMYOBEmployeeAsSupplierCard.Checked = oConfiguration.IsUpdateMYOBEmployeeAsSupplierCards;
+				chkIsUpdateMYOBItems.Checked = oConfiguration.IsUpdateMYOBItems;
+				chkTruncateInvoiceNumber.Checked = oConfiguration.TruncateInvoiceNumber;
+				chkIsTaxProcurementFreight.Checked = oConfiguration.IsTaxableProcurementFreight;
+				chkTruncateItemDescription.Checked = oConfiguration.TruncateItemDescription;
 				
 				
 				
 				cboInvoiceDetailOption.Value = oConfiguration.InvoiceSummaryOnly;
-				chkIsAddMYOBCustomerCards.Checked = Convert.ToBoolean(oConfiguration.IsAddMYOBCustomerCards);
-				chkIsAddMYOBSupplierCards.Checked = Convert.ToBoolean(oConfiguration.IsAddMYOBSupplierCards);
-				chkIsAddMYOBEmployeeAsSupplierCards.Checked = Convert.ToBoolean(oConfiguration.IsAddMYOBEmployeeAsSupplierCards);
-				chkIsAddMYOBItems.Checked = Convert.ToBoolean(oConfiguration.IsAddMYOBItemCard);
+				chkIsAddMYOBCustomerCards.Checked = oConfiguration.IsAddMYOBCustomerCards;
+				chkIsAddMYOBSupplierCards.Checked = oConfiguration.IsAddMYOBSupplierCards;
+				chkIsAddMYOBEmployeeAsSupplierCards.Checked = oConfiguration.IsAddMYOBEmployeeAsSupplierCards;
+				chkIsAddMYOBItems.Checked = oConfiguration.IsAddMYOBItemCard;
 				
 				
 				// BILL-329
@@ -328,11 +328,11 @@ namespace VelriRen.MyobLiveIntegration.GUI
 				txtCWCompanyID.Text = oConfiguration.VelriRenCompanyID;
 				
 				string strAPIVersion = oConfiguration.VelriRenAPIVersion;
-				if (Operators.CompareString(strAPIVersion, "1.0", false) == 0)
+				if (strAPIVersion == "1.0")
 				{
 					rdoAPIVersion1_0.Checked = true;
 				}
-				else if (Operators.CompareString(strAPIVersion, "2.5", false) == 0)
+				else if (strAPIVersion == "2.5")
 				{
 					rdoAPIVersion2_5.Checked = true;
 				}
@@ -381,7 +381,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 				CompanyFile.LibraryServer = oConfiguration.LibraryServer;
 				CompanyFile.LibraryServerPort = Conversions.ToInteger(oConfiguration.LibraryServerPort);
 				
-				if (Operators.CompareString(oConfiguration.AccountRightLiveCompanyFileId, "NULL", false) == 0)
+				if (oConfiguration.AccountRightLiveCompanyFileId == "NULL")
 				{
 					CompanyFile.AccountRightLiveCompanyFileId = Guid.Empty;
 				}
@@ -390,7 +390,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 					CompanyFile.AccountRightLiveCompanyFileId = new Guid(oConfiguration.AccountRightLiveCompanyFileId);
 				}
 			
-				if (Operators.CompareString(configname, "Default", false) == 0)
+				if (configname == "Default")
 				{
 				//Get Config Name
 					cboConfigList.ComboBox.DataSource = Helper.GetConfigNameList();

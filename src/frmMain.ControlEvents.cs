@@ -515,8 +515,8 @@ namespace VelriRen.MyobLiveIntegration.GUI
 		/// <param name="e">The <see cref="EventArgs">EventArgs</see> instance containing the event data.</param>
 		private void btnHelp_Click(object sender, EventArgs e)
 		{
-		    var result = new ProcessStartInfo(@"http://support.helpdesk.example/solution/categories/116136");
-		    System.Diagnostics.Process.Start(result);
+		    var startInfo = new ProcessStartInfo(@"http://support.helpdesk.example/solution/categories/116136");
+		    System.Diagnostics.Process.Start(startInfo);
         }
 
 		/// <summary>
@@ -529,7 +529,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
 		{
 			int invalidCount = 0;
 			bool result = true;
-			invalidCount = 0;
 
 			// Create string builder to build message to be show to user.
 			System.Text.StringBuilder validationMessage = new System.Text.StringBuilder();

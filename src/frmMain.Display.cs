@@ -16,78 +16,78 @@ namespace VelriRen.MyobLiveIntegration.GUI
 	{
 		private void GetInvoiceGLEntryRecIDMyobLive(MYOBLive.ExportResult oMyobResult, ref System.Collections.Generic.List<string> oGLEntryRecIDList)
 		{
-			bool flag;
-			foreach (UltraGridRow current in this.grdInvoices.Rows)
+			bool isAdded;
+			foreach (UltraGridRow invoiceRow in this.grdInvoices.Rows)
 			{
-				if (!Convert.ToBoolean(current.Cells["Exclude"].Value))
+				if (!Convert.ToBoolean(invoiceRow.Cells["Exclude"].Value))
 				{
-					flag = false;
-					foreach (MYOBLive.ExportResultItem current2 in oMyobResult.SuccessRecords)
+					isAdded = false;
+					foreach (MYOBLive.ExportResultItem successItem in oMyobResult.SuccessRecords)
 					{
-						if (string.Compare(current2.TableName, "ItemInvoice", false) == 0 || string.Compare(current2.TableName, "ServiceInvoice", false) == 0 || string.Compare(current2.TableName, "ItemOrder", false) == 0 || string.Compare(current2.TableName, "ServiceOrder", false) == 0)
+						if (string.Compare(successItem.TableName, "ItemInvoice", false) == 0 || string.Compare(successItem.TableName, "ServiceInvoice", false) == 0 || string.Compare(successItem.TableName, "ItemOrder", false) == 0 || string.Compare(successItem.TableName, "ServiceOrder", false) == 0)
 						{
-							if (string.Compare(current2.ReferenceNumber, current.Cells["DocumentNumber"].Value.ToString(), false) == 0)
+							if (string.Compare(successItem.ReferenceNumber, invoiceRow.Cells["DocumentNumber"].Value.ToString(), false) == 0)
 							{
-								oGLEntryRecIDList.Add(current.Cells["GLEntryRecID"].Value.ToString());
-								foreach (UltraGridRow current3 in current.ChildBands["Transaction_TransactionDetail"].Rows)
+								oGLEntryRecIDList.Add(invoiceRow.Cells["GLEntryRecID"].Value.ToString());
+								foreach (UltraGridRow detailRow in invoiceRow.ChildBands["Transaction_TransactionDetail"].Rows)
 								{
-									oGLEntryRecIDList.Add(current3.Cells["GLEntryRecID"].Value.ToString());
+									oGLEntryRecIDList.Add(detailRow.Cells["GLEntryRecID"].Value.ToString());
 								}
-								flag = true;
+								isAdded = true;
 							}
 						}
 					}
-					if (!flag)
+					if (!isAdded)
 					{
-						bool flag2 = true;
-						foreach (UltraGridRow current4 in current.ChildBands["Transaction_TransactionDetail"].Rows)
+						bool allDetailsAreST = true;
+						foreach (UltraGridRow detailRow in invoiceRow.ChildBands["Transaction_TransactionDetail"].Rows)
 						{
-							flag2 &= (string.Compare(current4.Cells["GLTypeID"].Value.ToString(), "ST", false) == 0);
+							allDetailsAreST &= (string.Compare(detailRow.Cells["GLTypeID"].Value.ToString(), "ST", false) == 0);
 						}
-						if (flag2)
+						if (allDetailsAreST)
 						{
-							oGLEntryRecIDList.Add(current.Cells["GLEntryRecID"].Value.ToString());
-							foreach (UltraGridRow current5 in current.ChildBands["Transaction_TransactionDetail"].Rows)
+							oGLEntryRecIDList.Add(invoiceRow.Cells["GLEntryRecID"].Value.ToString());
+							foreach (UltraGridRow detailRow in invoiceRow.ChildBands["Transaction_TransactionDetail"].Rows)
 							{
-								oGLEntryRecIDList.Add(current5.Cells["GLEntryRecID"].Value.ToString());
+								oGLEntryRecIDList.Add(detailRow.Cells["GLEntryRecID"].Value.ToString());
 							}
-							flag = true;
+							isAdded = true;
 						}
 					}
 				}
 			}
-			foreach (UltraGridRow current6 in this.grdExpenses.Rows)
+			foreach (UltraGridRow expenseRow in this.grdExpenses.Rows)
 			{
-				if (!Convert.ToBoolean(current6.Cells["Exclude"].Value))
+				if (!Convert.ToBoolean(expenseRow.Cells["Exclude"].Value))
 				{
-					foreach (MYOBLive.ExportResultItem current7 in oMyobResult.SuccessRecords)
+					foreach (MYOBLive.ExportResultItem successItem in oMyobResult.SuccessRecords)
 					{
-						if (string.Compare(current7.TableName, "ServiceBill", false) == 0 || string.Compare(current7.TableName, "ServicePurchaseOrder", false) == 0)
+						if (string.Compare(successItem.TableName, "ServiceBill", false) == 0 || string.Compare(successItem.TableName, "ServicePurchaseOrder", false) == 0)
 						{
-							if (string.Compare(current7.ReferenceNumber, current6.Cells["DocumentNumber"].Value.ToString(), false) == 0)
+							if (string.Compare(successItem.ReferenceNumber, expenseRow.Cells["DocumentNumber"].Value.ToString(), false) == 0)
 							{
-								foreach (UltraGridRow current8 in current6.ChildBands["ExpenseTransaction_ExpenseDetail"].Rows)
+								foreach (UltraGridRow detailRow in expenseRow.ChildBands["ExpenseTransaction_ExpenseDetail"].Rows)
 								{
-									oGLEntryRecIDList.Add(current8.Cells["GLEntryRecID"].Value.ToString());
+									oGLEntryRecIDList.Add(detailRow.Cells["GLEntryRecID"].Value.ToString());
 								}
 							}
 						}
 					}
 				}
 			}
-			foreach (UltraGridRow current9 in this.grdInventory.Rows)
+			foreach (UltraGridRow purchaseRow in this.grdInventory.Rows)
 			{
-				if (!Convert.ToBoolean(current9.Cells["Exclude"].Value))
+				if (!Convert.ToBoolean(purchaseRow.Cells["Exclude"].Value))
 				{
-					foreach (MYOBLive.ExportResultItem current10 in oMyobResult.SuccessRecords)
+					foreach (MYOBLive.ExportResultItem successItem in oMyobResult.SuccessRecords)
 					{
-						if (string.Compare(current10.TableName, "ItemBill", false) == 0 || string.Compare(current10.TableName, "ServiceBill", false) == 0 || string.Compare(current10.TableName, "ItemPurchaseOrder", false) == 0 || string.Compare(current10.TableName, "ServicePurchaseOrder", false) == 0)
+						if (string.Compare(successItem.TableName, "ItemBill", false) == 0 || string.Compare(successItem.TableName, "ServiceBill", false) == 0 || string.Compare(successItem.TableName, "ItemPurchaseOrder", false) == 0 || string.Compare(successItem.TableName, "ServicePurchaseOrder", false) == 0)
 						{
-							if (string.Compare(current10.ReferenceNumber, current9.Cells["DocumentNumber"].Value.ToString(), false) == 0)
+							if (string.Compare(successItem.ReferenceNumber, purchaseRow.Cells["DocumentNumber"].Value.ToString(), false) == 0)
 							{
-								foreach (UltraGridRow current11 in current9.ChildBands["PurchaseTransaction_PurchaseDetail"].Rows)
+								foreach (UltraGridRow detailRow in purchaseRow.ChildBands["PurchaseTransaction_PurchaseDetail"].Rows)
 								{
-									oGLEntryRecIDList.Add(current11.Cells["GLEntryRecID"].Value.ToString());
+									oGLEntryRecIDList.Add(detailRow.Cells["GLEntryRecID"].Value.ToString());
 								}
 							}
 						}
@@ -172,71 +172,71 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			switch (this._ScreenMode)
 			{
 			case ScreenModeEnum.VelrirenToMYOB:
-				foreach (UltraGridRow current in this.grdInvoices.Rows)
+				foreach (UltraGridRow invoiceRow in this.grdInvoices.Rows)
 				{
-					DataRowView dataRowView = (DataRowView)current.ListObject;
-					if (!Convert.ToBoolean(dataRowView["IsValid"]))
+					DataRowView invoiceView = (DataRowView)invoiceRow.ListObject;
+					if (!Convert.ToBoolean(invoiceView["IsValid"]))
 					{
-						current.Expanded = true;
-						current.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-						current.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
+						invoiceRow.Expanded = true;
+						invoiceRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+						invoiceRow.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
 					}
-					foreach (UltraGridRow current2 in current.ChildBands["Transaction_TransactionDetail"].Rows)
+					foreach (UltraGridRow detailRow in invoiceRow.ChildBands["Transaction_TransactionDetail"].Rows)
 					{
-						DataRowView dataRowView2 = (DataRowView)current2.ListObject;
-						if (!Convert.ToBoolean(dataRowView2["IsValid"]))
+						DataRowView detailView = (DataRowView)detailRow.ListObject;
+						if (!Convert.ToBoolean(detailView["IsValid"]))
 						{
-							current2.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-							current.Cells["btnExportStatus"].Value = "`";
+							detailRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+							invoiceRow.Cells["btnExportStatus"].Value = "`";
 						}
 					}
-					current.Cells["ExportStatus"].Value = "Pending";
+					invoiceRow.Cells["ExportStatus"].Value = "Pending";
 				}
-				foreach (UltraGridRow current3 in this.grdExpenses.Rows)
+				foreach (UltraGridRow expenseRow in this.grdExpenses.Rows)
 				{
-					DataRowView dataRowView3 = (DataRowView)current3.ListObject;
-					if (!Convert.ToBoolean(dataRowView3["IsValid"]))
+					DataRowView expenseView = (DataRowView)expenseRow.ListObject;
+					if (!Convert.ToBoolean(expenseView["IsValid"]))
 					{
-						current3.Expanded = true;
-						current3.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-						current3.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
+						expenseRow.Expanded = true;
+						expenseRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+						expenseRow.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
 					}
-					foreach (UltraGridRow current4 in current3.ChildBands["ExpenseTransaction_ExpenseDetail"].Rows)
+					foreach (UltraGridRow detailRow in expenseRow.ChildBands["ExpenseTransaction_ExpenseDetail"].Rows)
 					{
-						DataRowView dataRowView4 = (DataRowView)current4.ListObject;
-						if (!Convert.ToBoolean(dataRowView4["IsValid"]))
+						DataRowView detailView = (DataRowView)detailRow.ListObject;
+						if (!Convert.ToBoolean(detailView["IsValid"]))
 						{
-							current4.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-							current3.Cells["btnExportStatus"].Value = "`";
+							detailRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+							expenseRow.Cells["btnExportStatus"].Value = "`";
 						}
 					}
-					current3.Cells["ExportStatus"].Value = "Pending";
+					expenseRow.Cells["ExportStatus"].Value = "Pending";
 				}
-				foreach (UltraGridRow current5 in this.grdInventory.Rows)
+				foreach (UltraGridRow purchaseRow in this.grdInventory.Rows)
 				{
-					DataRowView dataRowView5 = (DataRowView)current5.ListObject;
-					if (!Convert.ToBoolean(dataRowView5["IsValid"]))
+					DataRowView purchaseView = (DataRowView)purchaseRow.ListObject;
+					if (!Convert.ToBoolean(purchaseView["IsValid"]))
 					{
-						current5.Expanded = true;
-						current5.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-						current5.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
+						purchaseRow.Expanded = true;
+						purchaseRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+						purchaseRow.Cells["btnExportStatus"].ButtonAppearance.Image = this._ApplicationImageList.Images["Failed"];
 					}
-					foreach (UltraGridRow current6 in current5.ChildBands["PurchaseTransaction_PurchaseDetail"].Rows)
+					foreach (UltraGridRow detailRow in purchaseRow.ChildBands["PurchaseTransaction_PurchaseDetail"].Rows)
 					{
-						DataRowView dataRowView6 = (DataRowView)current6.ListObject;
-						if (!Convert.ToBoolean(dataRowView6["IsValid"]))
+						DataRowView detailView = (DataRowView)detailRow.ListObject;
+						if (!Convert.ToBoolean(detailView["IsValid"]))
 						{
-							current6.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
-							current5.Cells["btnExportStatus"].Value = "`";
+							detailRow.Appearance.BackColor = Constants.GridRowColorIndictor.ErrorRow;
+							purchaseRow.Cells["btnExportStatus"].Value = "`";
 						}
 					}
-					current5.Cells["ExportStatus"].Value = "Pending";
+					purchaseRow.Cells["ExportStatus"].Value = "Pending";
 				}
 				return;
 			case ScreenModeEnum.MYOBToVelriren:
-				foreach (UltraGridRow current7 in this.grdInvoicePayments.Rows)
+				foreach (UltraGridRow paymentRow in this.grdInvoicePayments.Rows)
 				{
-					current7.Cells["ExportStatus"].Value = "Pending";
+					paymentRow.Cells["ExportStatus"].Value = "Pending";
 				}
 				break;
 			default:
@@ -246,12 +246,10 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
 		private Image GetIcon(string iconName)
 		{
-			Image result = null;
-			using (Stream stream = base.GetType().Assembly.GetManifestResourceStream(typeof(frmMain).Namespace + "." + iconName))
+			using (Stream stream = GetType().Assembly.GetManifestResourceStream(typeof(frmMain).Namespace + "." + iconName))
 			{
-				result = Image.FromStream(stream);
+				return Image.FromStream(stream);
 			}
-			return result;
 		}
 
 		private void PopulateInvoiceExportOption()
@@ -314,45 +312,45 @@ namespace VelriRen.MyobLiveIntegration.GUI
 			switch (this._ScreenMode)
 			{
 			case ScreenModeEnum.VelrirenToMYOB:
-				foreach (UltraGridRow current in this.grdInvoices.Rows)
+				foreach (UltraGridRow invoiceRow in this.grdInvoices.Rows)
 				{
-					if (!Convert.ToBoolean(current.Cells["Exclude"].Value))
+					if (!Convert.ToBoolean(invoiceRow.Cells["Exclude"].Value))
 					{
-						current.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
-						current.Cells["ExportStatus"].Value = "Success";
-						VelriRen.MyobLiveIntegration.CW.PSAInvoice.TransactionRow transactionRow = (VelriRen.MyobLiveIntegration.CW.PSAInvoice.TransactionRow)((DataRowView)current.ListObject).Row;
+						invoiceRow.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
+						invoiceRow.Cells["ExportStatus"].Value = "Success";
+						VelriRen.MyobLiveIntegration.CW.PSAInvoice.TransactionRow transactionRow = (VelriRen.MyobLiveIntegration.CW.PSAInvoice.TransactionRow)((DataRowView)invoiceRow.ListObject).Row;
 						transactionRow.ErrorMessage = string.Empty;
 					}
 				}
-				foreach (UltraGridRow current2 in this.grdExpenses.Rows)
+				foreach (UltraGridRow expenseRow in this.grdExpenses.Rows)
 				{
-					if (!Convert.ToBoolean(current2.Cells["Exclude"].Value))
+					if (!Convert.ToBoolean(expenseRow.Cells["Exclude"].Value))
 					{
-						current2.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
-						current2.Cells["ExportStatus"].Value = "Success";
-						VelriRen.MyobLiveIntegration.CW.PSAExpense.ExpenseTransactionRow expenseTransactionRow = (VelriRen.MyobLiveIntegration.CW.PSAExpense.ExpenseTransactionRow)((DataRowView)current2.ListObject).Row;
+						expenseRow.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
+						expenseRow.Cells["ExportStatus"].Value = "Success";
+						VelriRen.MyobLiveIntegration.CW.PSAExpense.ExpenseTransactionRow expenseTransactionRow = (VelriRen.MyobLiveIntegration.CW.PSAExpense.ExpenseTransactionRow)((DataRowView)expenseRow.ListObject).Row;
 						expenseTransactionRow.ErrorMessage = string.Empty;
 					}
 				}
-				foreach (UltraGridRow current4 in this.grdInventory.Rows)
+				foreach (UltraGridRow purchaseRow in this.grdInventory.Rows)
 				{
-					if (!Convert.ToBoolean(current4.Cells["Exclude"].Value))
+					if (!Convert.ToBoolean(purchaseRow.Cells["Exclude"].Value))
 					{
-						current4.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
-						current4.Cells["ExportStatus"].Value = "Success";
-						VelriRen.MyobLiveIntegration.CW.PSAInventory.PurchaseTransactionRow purchaseTransactionRow = (VelriRen.MyobLiveIntegration.CW.PSAInventory.PurchaseTransactionRow)((DataRowView)current4.ListObject).Row;
+						purchaseRow.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
+						purchaseRow.Cells["ExportStatus"].Value = "Success";
+						VelriRen.MyobLiveIntegration.CW.PSAInventory.PurchaseTransactionRow purchaseTransactionRow = (VelriRen.MyobLiveIntegration.CW.PSAInventory.PurchaseTransactionRow)((DataRowView)purchaseRow.ListObject).Row;
 						purchaseTransactionRow.ErrorMessage = string.Empty;
 					}
 				}
 				return;
 			case ScreenModeEnum.MYOBToVelriren:
-				foreach (UltraGridRow current3 in this.grdInvoicePayments.Rows)
+				foreach (UltraGridRow paymentRow in this.grdInvoicePayments.Rows)
 				{
-					if (!Convert.ToBoolean(current3.Cells["Exclude"].Value))
+					if (!Convert.ToBoolean(paymentRow.Cells["Exclude"].Value))
 					{
-						current3.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
-						current3.Cells["ExportStatus"].Value = "Success";
-						VelriRen.MyobLiveIntegration.BLL.Invoice.InvoiceRow invoiceRow = (VelriRen.MyobLiveIntegration.BLL.Invoice.InvoiceRow)((DataRowView)current3.ListObject).Row;
+						paymentRow.Cells["btnExportStatus"].ButtonAppearance.Image = oImageList.Images["Success"];
+						paymentRow.Cells["ExportStatus"].Value = "Success";
+						VelriRen.MyobLiveIntegration.BLL.Invoice.InvoiceRow invoiceRow = (VelriRen.MyobLiveIntegration.BLL.Invoice.InvoiceRow)((DataRowView)paymentRow.ListObject).Row;
 						invoiceRow.ErrorMessage = string.Empty;
 					}
 				}

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Microsoft.VisualBasic.CompilerServices;
@@ -22,10 +21,9 @@ namespace VelriRen.MyobLiveIntegration.GUI
             }
             catch (Exception ex)
             {
-                Exception exception = ex;
-                using (frmDisplayConnectionErrorMessage _frmDisplayConnectionErrorMessage = new frmDisplayConnectionErrorMessage("Velriren Data/Connection Error has occured", exception.Message))
+                using (frmDisplayConnectionErrorMessage _frmDisplayConnectionErrorMessage = new frmDisplayConnectionErrorMessage("Velriren Data/Connection Error has occured", ex.Message))
                     _frmDisplayConnectionErrorMessage.ShowDialog();
-                throw exception;
+                throw ex;
             }
         }
 
@@ -53,7 +51,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     grdInvoices.SuspendRowSynchronization();
                     grdInvoices.BeginUpdate();
 
-                    if (!Information.IsNothing(RuntimeHelpers.GetObjectValue(e.Result)))
+                    if (!Information.IsNothing(e.Result))
                     {
                         if (currentBatch.InvoiceDataset == null)
                         {
@@ -79,7 +77,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 {
                     grdExpenses.SuspendRowSynchronization();
                     grdExpenses.BeginUpdate();
-                    if (!Information.IsNothing(RuntimeHelpers.GetObjectValue(e.Result)))
+                    if (!Information.IsNothing(e.Result))
                     {
                         if (currentBatch.ExpenseDataset == null)
                         {
@@ -108,7 +106,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                     grdInventory.SuspendRowSynchronization();
                     grdInventory.BeginUpdate();
 
-                    if (!Information.IsNothing(RuntimeHelpers.GetObjectValue(e.Result)))
+                    if (!Information.IsNothing(e.Result))
                     {
                         if (currentBatch.InventoryDataset == null)
                         {
@@ -189,8 +187,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             try
             {
                 var importer = new BLL.MyobImport(configurationFile);
-                BLL.Invoice newBatch = null;
-                newBatch = importer.RetrieveInvoices(this.dteInvoiceDateFrom.DateTime, this.dteInvoiceDateTo.DateTime, myobCompanyFile, libraryFile);
+                BLL.Invoice newBatch = importer.RetrieveInvoices(this.dteInvoiceDateFrom.DateTime, this.dteInvoiceDateTo.DateTime, myobCompanyFile, libraryFile);
 
                 _MYOBInvoices = newBatch;
 
@@ -199,10 +196,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
             catch (BLL.ConfigurationException)
             {
                 throw;
-            }
-            finally
-            {
-
             }
         }
 
@@ -253,7 +246,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
         {
             if (grdInvoices.Rows.Count > 0)
             {
-                if (Conversions.ToInteger(cboInvoiceExportOptions.Value) == 0)
+                if (Conversions.ToInteger(cboInvoiceExportOptions.Value) == (int)BLL.Enums.InvoiceExportOptions.ItemSales)
                 {
                     grdInvoices.DisplayLayout.Bands["Transaction_TransactionDetail"].Columns["ItemNumber"].Hidden = false;
                     grdInvoices.DisplayLayout.Bands["Transaction_TransactionDetail"].Columns["CostAccountNumber"].Hidden = false;
@@ -268,7 +261,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                         grdInvoices.DisplayLayout.Bands["Transaction_TransactionDetail"].Columns["Location"].Hidden = true;
                     }
                 }
-                else if (Conversions.ToInteger(cboInvoiceExportOptions.Value) == 1)
+                else if (Conversions.ToInteger(cboInvoiceExportOptions.Value) == (int)BLL.Enums.InvoiceExportOptions.ServiceSales)
                 {
                     grdInvoices.DisplayLayout.Bands["Transaction_TransactionDetail"].Columns["ItemNumber"].Hidden = true;
                     grdInvoices.DisplayLayout.Bands["Transaction_TransactionDetail"].Columns["CostAccountNumber"].Hidden = true;
@@ -284,7 +277,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
             if (grdInventory.Rows.Count > 0)
             {
-                if (Conversions.ToInteger(cboPurchaseExportOptions.Value) == 0)
+                if (Conversions.ToInteger(cboPurchaseExportOptions.Value) == (int)BLL.Enums.PurchaseExportOptions.ItemPurchases)
                 {
                     grdInventory.DisplayLayout.Bands["PurchaseTransaction_PurchaseDetail"].Columns["ItemNumber"].Hidden = false;
                     grdInventory.DisplayLayout.Bands["PurchaseTransaction_PurchaseDetail"].Columns["AccountNumber"].Hidden = false;
@@ -302,7 +295,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
 
                 }
-                else if (Conversions.ToInteger(cboPurchaseExportOptions.Value) == 1)
+                else if (Conversions.ToInteger(cboPurchaseExportOptions.Value) == (int)BLL.Enums.PurchaseExportOptions.ServicePurchases)
                 {
                     grdInventory.DisplayLayout.Bands["PurchaseTransaction_PurchaseDetail"].Columns["ItemNumber"].Hidden = true;
                     grdInventory.DisplayLayout.Bands["PurchaseTransaction_PurchaseDetail"].Columns["CostAccountNumber"].Hidden = false;
@@ -315,7 +308,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private System.Collections.Generic.List<CW.PSAInvoice.TransactionRow> GetExcludedInvoiceRecord()
         {
-            var emptyBatch = new CW.PSAInvoice();
             var erroredOutTransactionArray = new System.Collections.Generic.List<CW.PSAInvoice.TransactionRow>();
 
             foreach (UltraGridRow currentRecord in grdInvoices.Rows)
@@ -327,7 +319,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
-                else if (Convert.ToBoolean(RuntimeHelpers.GetObjectValue(currentRecord.Cells["Exclude"].Value)) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
+                else if (Convert.ToBoolean(currentRecord.Cells["Exclude"].Value) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
@@ -338,7 +330,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private System.Collections.Generic.List<CW.PSAExpense.ExpenseTransactionRow> GetExcludedExpenseRecord()
         {
-            var emptyBatch = new CW.PSAExpense();
             var erroredOutTransactionArray = new System.Collections.Generic.List<CW.PSAExpense.ExpenseTransactionRow>();
 
             foreach (UltraGridRow currentRecord in grdExpenses.Rows)
@@ -350,7 +341,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
-                else if (Convert.ToBoolean(RuntimeHelpers.GetObjectValue(currentRecord.Cells["Exclude"].Value)) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
+                else if (Convert.ToBoolean(currentRecord.Cells["Exclude"].Value) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
@@ -361,7 +352,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
         private System.Collections.Generic.List<CW.PSAInventory.PurchaseTransactionRow> GetExcludedPurchaseRecord()
         {
-            var emptyBatch = new CW.PSAInventory();
             var erroredOutTransactionArray = new System.Collections.Generic.List<CW.PSAInventory.PurchaseTransactionRow>();
 
             foreach (UltraGridRow currentRecord in grdInventory.Rows)
@@ -373,7 +363,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
-                else if (Convert.ToBoolean(RuntimeHelpers.GetObjectValue(currentRecord.Cells["Exclude"].Value)) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
+                else if (Convert.ToBoolean(currentRecord.Cells["Exclude"].Value) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
@@ -392,7 +382,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 var currentTransactionRow = (BLL.Invoice.InvoiceRow)currentRow.Row;
 
                 // If we are excluding it for our cycle then add it to the erroredOutTransactionArray
-                if (Convert.ToBoolean(RuntimeHelpers.GetObjectValue(currentRecord.Cells["Exclude"].Value)) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
+                if (Convert.ToBoolean(currentRecord.Cells["Exclude"].Value) || currentRecord.Cells["Exclude"].Activation == Activation.Disabled)
                 {
                     erroredOutTransactionArray.Add(currentTransactionRow);
                 }
@@ -409,7 +399,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
                     foreach (UltraGridRow currentRecord in grdInvoices.Rows)
                     {
-                        if (Operators.CompareString(currentRecord.Cells["ExportStatus"].Value.ToString(), "Success", false) == 0)
+                        if (currentRecord.Cells["ExportStatus"].Value.ToString() == "Success")
                         {
                             currentRecord.Cells["Exclude"].Activation = Activation.Disabled;
                             currentRecord.Cells["CompanyName"].Activation = Activation.Disabled;
@@ -429,7 +419,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
                     foreach (UltraGridRow currentRecord in grdExpenses.Rows)
                     {
-                        if (Operators.CompareString(currentRecord.Cells["ExportStatus"].Value.ToString(), "Success", false) == 0)
+                        if (currentRecord.Cells["ExportStatus"].Value.ToString() == "Success")
                         {
                             currentRecord.Cells["Exclude"].Activation = Activation.Disabled;
                             currentRecord.Cells["VendorName"].Activation = Activation.Disabled;
@@ -450,7 +440,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
                     foreach (UltraGridRow currentRecord in grdInventory.Rows)
                     {
-                        if (Operators.CompareString(currentRecord.Cells["ExportStatus"].Value.ToString(), "Success", false) == 0)
+                        if (currentRecord.Cells["ExportStatus"].Value.ToString() == "Success")
                         {
                             currentRecord.Cells["Exclude"].Activation = Activation.Disabled;
                             currentRecord.Cells["VendorName"].Activation = Activation.Disabled;
@@ -474,7 +464,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
 
                     foreach (UltraGridRow currentRecord in grdInvoicePayments.Rows)
                     {
-                        if (Operators.CompareString(currentRecord.Cells["ExportStatus"].Value.ToString(), "Success", false) == 0)
+                        if (currentRecord.Cells["ExportStatus"].Value.ToString() == "Success")
                         {
                             currentRecord.Cells["Exclude"].Activation = Activation.Disabled;
                             currentRecord.Cells["Company"].Activation = Activation.Disabled;

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Linq;
@@ -52,7 +51,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
             setting.LastLoadedConfigName = activeConfigName;
             Helper.SaveConfiguration(setting, setting.ConfigName);
         }
-        [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private void frmMain_Load(object sender, System.EventArgs e)
         {
             // set form title
@@ -94,7 +92,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
             // set form title
             Text = string.Format("Velriren Integration for MYOB Live - v{0} - {1}", MyProject.Application.Info.Version.ToString(), Helper.Configuration.CompanyName);
         }
-        [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         public void refreshmaingui()
         {
             // The flag stays raised while the controls are set. It is lowered once RetrieveData
@@ -257,10 +254,9 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 bgwExportToMYOB.ReportProgress(0, "Retrieving Data...");
                 MyobExport export = new MyobExport(setting);
                 export.ProgressUpdated += ProgressEventHandler;
-                ExportResult export_results = null;
                 // Each combo Value must convert to an integer that maps to the matching
                 // export-option enum.
-                export_results = export.ExportToMyob(_CurrentBatch, exclusions,
+                ExportResult export_results = export.ExportToMyob(_CurrentBatch, exclusions,
                     (BLL.Enums.InvoiceExportOptions)Conversions.ToInteger(cboInvoiceExportOptions.Value),
                     (BLL.Enums.ExpenseExportOptions)Conversions.ToInteger(cboExpenseExportOptions.Value),
                     (BLL.Enums.PurchaseExportOptions)Conversions.ToInteger(cboPurchaseExportOptions.Value), cache, library, setting);
@@ -301,9 +297,6 @@ namespace VelriRen.MyobLiveIntegration.GUI
             catch (ConfigurationException)
             {
                 throw;
-            }
-            finally
-            {
             }
         }
         private void ProgressEventHandler(object sender, MyobExport.ProgressEventArgs e)
@@ -442,7 +435,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 // The percentage is rounded down. For example, item 1 of 3 gives 33 and item 3 of
                 // 3 gives 100.
                 percentageCompleteProgress = Convert.ToInt32(Math.Floor(Conversion.Int((counter * 100) / (double)total)));
-                bgwExportToCW.ReportProgress((int)percentageCompleteProgress, "Updating invoice payments...");
+                bgwExportToCW.ReportProgress(percentageCompleteProgress, "Updating invoice payments...");
                 string invoiceNumber;
                 // The number sent to VelriRen may differ from the one shown, depending on
                 // RemoveTrailingZeroes.
@@ -467,7 +460,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
             }
 
             // 100% is reported even when nothing was sent.
-            bgwExportToCW.ReportProgress((int)100, "Updating invoice payments...");
+            bgwExportToCW.ReportProgress(100, "Updating invoice payments...");
             requestEngine.LoggerCore.Info("UpdateInvoicePaidAmount Finish.");
             e.Result = exportItems;
         }
@@ -509,7 +502,7 @@ namespace VelriRen.MyobLiveIntegration.GUI
                 SetTabState(exportItems);
                 // The count is taken from the items returned by DoWork, so excluded invoices are
                 // never counted.
-                int numOfError = exportItems.Where(i => i.FailedExport == true).Select(j => j).Count();
+                int numOfError = exportItems.Where(i => i.FailedExport == true).Count();
                 if (numOfError > 0)
                 {
                     Logger.InfoFormat("VelriRen returned {0} error records.", numOfError);
